@@ -1,0 +1,47 @@
+using System;
+using System.Globalization;
+using System.Windows.Controls;
+using System.Windows.Data;
+
+namespace Beldevex.Designer.MediaExplorer.Converters
+{
+    public class StringToDoubleConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // Throws on text that does not parse as a number under the current culture; values
+            // above 500 come back as 500.
+            double convertedValue = System.Convert.ToDouble(value.ToString());
+            if (convertedValue > 500)
+                return 500;
+            else
+                return System.Convert.ToDouble(value.ToString());
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            ComboBoxItem cbItem = value as ComboBoxItem;
+            if (cbItem != null)
+            {
+                // Only a picked item's content is checked against the cap; below it the item
+                // itself is returned, not the number.
+                double convertedValue = System.Convert.ToDouble(cbItem.Content.ToString());
+                if (convertedValue > 500)
+                    return 500;
+                else
+                    return value;
+            }
+            else
+            {
+                // Typed text at or below 500 is passed back unchanged as the original object.
+                double convertedValue = System.Convert.ToDouble(value.ToString());
+                if(convertedValue > 500)
+                    return 500;
+                else
+                    return value;
+
+            }
+        }
+    }
+
+}
