@@ -262,7 +262,7 @@ namespace Beldevex.Designer.MediaExplorer.Utils
         /// delete is skipped and does not change the result. Only a failed subdirectory delete
         /// returns false.
         /// </summary>
-        public static bool DeleteAllContent(string sourcePath, string searchPattern = "*", Func<string, bool> toDelete = null, bool force = false)
+        public static bool DeleteAllContent(this string sourcePath, string searchPattern = "*", Func<string, bool> toDelete = null, bool force = false)
         {
             LastError = new Error();
 

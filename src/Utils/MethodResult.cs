@@ -12,7 +12,7 @@ namespace Beldevex.Designer.MediaExplorer.Utils
         public Error Error { get; }
         public string Warning { get; set; }
         public T Result { get; }
-        public MethodResult() : this(default) { }
+        public MethodResult() : this(default(T)) { }
         public MethodResult(T result) : this(null, result) { }
         public MethodResult(Error error) : this(error, default) { }
         public MethodResult(Exception e) : this(new Error(e)) { }

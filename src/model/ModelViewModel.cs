@@ -174,6 +174,9 @@ namespace Beldevex.Designer.MediaExplorer.model
         private void CallDropper()
         {
         }
+        private void CallPicker()
+        {
+        }
 
 
         public ICommand Command_CallEditor
