@@ -45,14 +45,14 @@ namespace Beldevex.Designer.MediaExplorer
                         continue;
                     }
                     //Dirty little hack ignores similar colors +/- 100
-                    if (dctColorIncidence.Any(a=> 
+                    if (dctColorIncidence.Any(a=> a.Key != pixelColor &&
                     System.Math.Abs(Color.FromArgb(a.Key).R - theBitMap.GetPixel(row,col).R) +
                     System.Math.Abs(Color.FromArgb(a.Key).G - theBitMap.GetPixel(row,col).G) +
                     System.Math.Abs(Color.FromArgb(a.Key).B - theBitMap.GetPixel(row,col).B) <= 100))
                     {
-                        // A pixel is not counted if its summed R, G and B distance to any stored
-                        // colour is 100 or less. For example, (10,20,30) against (60,20,30) is 50,
-                        // so it is skipped.
+                        // A pixel is not counted if its summed R, G and B distance to any other
+                        // stored colour is 100 or less. For example, (10,20,30) against (60,20,30)
+                        // is 50, so it is skipped. A repeat of a stored colour is counted below.
                         continue;
                     }
 
