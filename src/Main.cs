@@ -427,6 +427,10 @@ namespace Beldevex.Designer.MediaExplorer
                 ModelViewModel.PersonalFolders.Where(a => a.to_delete).ToList().RemoveAll(a => a.to_delete);
         // Runs after the scan, so the cache reflects the rebuilt list.
         SaveFile();
+        // The views bound to the icon lists read them before the scan filled Icons.
+        ModelViewModel.NotifyPropertyChanged(nameof(ModelViewModel.IconsForSelectedFolder));
+        ModelViewModel.NotifyPropertyChanged(nameof(ModelViewModel.IconsForSelectedPersonalFolder));
+        ModelViewModel.NotifyPropertyChanged(nameof(ModelViewModel.IconsCountForSelectedFolder));
     }), DispatcherPriority.Background ); 
         }
 

@@ -33,6 +33,7 @@ namespace Beldevex.Designer.MediaExplorer
 
                 Window window = new Window() { Width = 954, Height = 699, Topmost = true, WindowStyle = WindowStyle.None, WindowStartupLocation = WindowStartupLocation.CenterScreen, ResizeMode = ResizeMode.NoResize };
                 Main.SelectedIcon = data.Name;
+                Main.ModelViewModel.SelectedIcon = data;
                 UC_Editor pg = new UC_Editor(window, iconPath, false);
                 window.Content = pg;
                 window.ShowDialog();
