@@ -122,7 +122,7 @@ namespace Beldevex.Designer.MediaExplorer
             {
                 isAlignRight = value;
                 NotifyPropertyChanged("IsAlightRight");
-                TextAlignment = TextAlignment.Right;
+                if (value) TextAlignment = TextAlignment.Right;
                 NotifyPropertyChanged("TextAlignment");
             }
         }
@@ -132,8 +132,8 @@ namespace Beldevex.Designer.MediaExplorer
             set
             {
                 isAlignLeft = value;
-                NotifyPropertyChanged("isAlignLeft");
-                TextAlignment = TextAlignment.Left;
+                NotifyPropertyChanged("IsAlightLeft");
+                if (value) TextAlignment = TextAlignment.Left;
                 NotifyPropertyChanged("TextAlignment");
             }
         }
@@ -144,7 +144,7 @@ namespace Beldevex.Designer.MediaExplorer
             {
                 isAlignCenter = value;
                 NotifyPropertyChanged("IsAlignCenter");
-                TextAlignment = TextAlignment.Center;
+                if (value) TextAlignment = TextAlignment.Center;
                 NotifyPropertyChanged("TextAlignment");
             }
         }

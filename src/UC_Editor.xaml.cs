@@ -1813,7 +1813,7 @@ namespace Beldevex.Designer.MediaExplorer
                 if (MyColorPicker.DialogResult == true)
                 {
 
-                    string myncolor = MyColorPicker.HexColor.Background.ToString();
+                    string myncolor = MyColorPicker.HexColor.Text;
                     Main.ModelViewModel.MyOverlayIconProperties.ShadowColor = new SolidColorBrush((Color)System.Windows.Media.ColorConverter.ConvertFromString(myncolor));
                 }
             }
