@@ -22,9 +22,9 @@ namespace Beldevex.Designer.MediaExplorer
     public partial class ColorPicker : Window
     {
         /// <summary>
-        /// Holds the colour the dialog opened with, always with a leading '#'. OnActivated redraws
-        /// every field from this value, so a choice that must survive re-activation has to be
-        /// stored here as well.
+        /// Holds the current colour, always with a leading '#', starting with the one the dialog
+        /// opened with. OnActivated redraws every field from this value, so every pick and edit
+        /// is stored here as well.
         /// </summary>
         String scolor = null;
         public Brush SelectedColor { get; private set; }
@@ -130,6 +130,7 @@ namespace Beldevex.Designer.MediaExplorer
                 // while the box is focused, so text set from code here does not loop back into
                 // parsing.
                 HexColor.Focusable = false;
+                HexColor.MouseLeftButtonDown -= HexColor_MouseLeftButtonDown;
                 HexColor.MouseLeftButtonDown += HexColor_MouseLeftButtonDown;
             }
         }
@@ -243,7 +244,7 @@ namespace Beldevex.Designer.MediaExplorer
                         // Rendered pixels come out in B, G, R, A byte order, so index 2 is red and
                         // index 0 is blue.
                         cb.CopyPixels(pixels, 4, 0);             
-                        String scolor = Color.FromRgb(pixels[2], pixels[1], pixels[0]).ToString();
+                        scolor = Color.FromRgb(pixels[2], pixels[1], pixels[0]).ToString();
                         // Color.ToString gives "#AARRGGBB" (9 chars). For an opaque colour the
                         // "#FF" prefix is dropped, so "#FF336699" shows as "336699".
                         HexColor.Text = scolor.ToString().Length==9 ? scolor.ToString().Replace("#FF", "") : scolor.ToString();
@@ -365,6 +366,7 @@ namespace Beldevex.Designer.MediaExplorer
         {
             Moving = true;
             this.SelectedColor = ((Rectangle)sender).Fill;
+            scolor = this.SelectedColor.ToString();
             // A named brush such as Red prints as "#FFFF0000" and is shown as "FF0000".
             HexColor.Text = this.SelectedColor.ToString().Length == 9 ? this.SelectedColor.ToString().Replace("#FF", "") : this.SelectedColor.ToString();
             Color SelectedColor = (Color)ColorConverter.ConvertFromString(this.SelectedColor.ToString());
@@ -400,7 +402,7 @@ namespace Beldevex.Designer.MediaExplorer
             ColorExtensions.RgbToHls(Red, Green, Blue, out h, out l, out s);
             // Early return meant to stop the re-entry that writing the RGB boxes below would
             // cause.
-            if (h.ToString()==LightnessBox.MyTexyBox.Text) return;
+            if (Math.Round(h, 0).ToString()==HueBox.MyTexyBox.Text) return;
             double Hue;
             double.TryParse(HueBox.MyTexyBox.Text, out Hue);
             if (Hue>360)
@@ -424,6 +426,7 @@ namespace Beldevex.Designer.MediaExplorer
             GreenBox.MyTexyBox.Text = SelectedColor.G.ToString();
             BlueBox.MyTexyBox.Text = SelectedColor.B.ToString();
 
+            this.SelectedColor = new SolidColorBrush(SelectedColor);
             PreviewColor.Fill = this.SelectedColor;
             PreviewColor_ToSelect.Fill = this.SelectedColor;
         }
@@ -445,7 +448,7 @@ namespace Beldevex.Designer.MediaExplorer
             ColorExtensions.RgbToHls(Red, Green, Blue, out h, out l, out s);
             // Returns when the box already matches the current lightness, which breaks the
             // feedback loop from the RGB writes below.
-            if (l.ToString() == LightnessBox.MyTexyBox.Text) return;
+            if ((Math.Round(l, 2) * 100).ToString() == LightnessBox.MyTexyBox.Text) return;
             double LL;
             double.TryParse(LightnessBox.MyTexyBox.Text, out LL);
             if (LL > 100)
@@ -466,6 +469,7 @@ namespace Beldevex.Designer.MediaExplorer
             GreenBox.MyTexyBox.Text = SelectedColor.G.ToString();
             BlueBox.MyTexyBox.Text = SelectedColor.B.ToString();
 
+            this.SelectedColor = new SolidColorBrush(SelectedColor);
             PreviewColor.Fill = this.SelectedColor;
             PreviewColor_ToSelect.Fill = this.SelectedColor;
         }
@@ -485,13 +489,13 @@ namespace Beldevex.Designer.MediaExplorer
             double h, l, s;
             ColorExtensions.RgbToHls(Red, Green, Blue, out h, out l, out s);
             // Returns when the box already matches the current saturation, to stop re-entry.
-            if ((s * 100).ToString() == SaturationBox.MyTexyBox.Text) return;
+            if ((Math.Round(s, 2) * 100).ToString() == SaturationBox.MyTexyBox.Text) return;
             double SS;
             double.TryParse(SaturationBox.MyTexyBox.Text, out SS);
             if (SS > 100)
             {
                 SS = 100;
-                LightnessBox.MyTexyBox.Text = "100";
+                SaturationBox.MyTexyBox.Text = "100";
             }
 
             s = (double)SS / 100;
@@ -506,6 +510,7 @@ namespace Beldevex.Designer.MediaExplorer
             GreenBox.MyTexyBox.Text = SelectedColor.G.ToString();
             BlueBox.MyTexyBox.Text = SelectedColor.B.ToString();
 
+            this.SelectedColor = new SolidColorBrush(SelectedColor);
             PreviewColor.Fill = this.SelectedColor;
             PreviewColor_ToSelect.Fill = this.SelectedColor;
         }
@@ -549,6 +554,8 @@ namespace Beldevex.Designer.MediaExplorer
             RedBox.MyTexyBox.Text = SelectedColor2.R.ToString();
             GreenBox.MyTexyBox.Text = SelectedColor2.G.ToString();
             BlueBox.MyTexyBox.Text = SelectedColor.B.ToString();
+            this.SelectedColor = new SolidColorBrush(SelectedColor);
+            scolor = SelectedColor.ToString();
             PreviewColor.Fill = this.SelectedColor;
             PreviewColor_ToSelect.Fill = this.SelectedColor;
         }
@@ -567,7 +574,7 @@ namespace Beldevex.Designer.MediaExplorer
                 userinput = true;
                 try
                 {
-                    if (HexColor.Text.Length < 6) return;
+                    if (HexColor.Text.Length < 6) { userinput = false; return; }
                     Color Chosen = (Color)ColorConverter.ConvertFromString("#" + HexColor.Text);
                     RedBox.MyTexyBox.Text = Chosen.R.ToString();
                     GreenBox.MyTexyBox.Text = Chosen.G.ToString();
@@ -576,9 +583,11 @@ namespace Beldevex.Designer.MediaExplorer
 
                     HueBox.MyTexyBox.Text = Math.Round(SelectedColor.GetHue(), 0).ToString();
                     LightnessBox.MyTexyBox.Text = (Math.Round(SelectedColor.GetBrightness(), 2) * 100).ToString();                    
+                    SaturationBox.MyTexyBox.Text = (Math.Round(SelectedColor.GetSaturation(), 2) * 100).ToString();
                     PreviewColor.Fill = new SolidColorBrush(Chosen);
                     PreviewColor_ToSelect.Fill = PreviewColor.Fill;
                     this.SelectedColor = PreviewColor.Fill;
+                    scolor = Chosen.ToString();
                 }
                 catch (Exception)
                 {
@@ -653,6 +662,7 @@ namespace Beldevex.Designer.MediaExplorer
             if (sr==null) return;
             Moving = true;
             this.SelectedColor = sr.Fill;
+            scolor = this.SelectedColor.ToString();
             HexColor.Text = this.SelectedColor.ToString().Length == 9 ? this.SelectedColor.ToString().Replace("#FF", "") : this.SelectedColor.ToString();
             Color SelectedColor = (Color)ColorConverter.ConvertFromString(this.SelectedColor.ToString());
             System.Drawing.Color SelectedColor2 = System.Drawing.Color.FromArgb(SelectedColor.A, SelectedColor.R, SelectedColor.G, SelectedColor.B);
@@ -749,6 +759,7 @@ namespace Beldevex.Designer.MediaExplorer
             sr = (Rectangle)sp.Children[0];
             Moving = true;
             this.SelectedColor = sr.Fill;
+            scolor = this.SelectedColor.ToString();
             HexColor.Text = this.SelectedColor.ToString().Length == 9 ? this.SelectedColor.ToString().Replace("#FF", "") : this.SelectedColor.ToString();
             Color SelectedColor = (Color)ColorConverter.ConvertFromString(this.SelectedColor.ToString());
             System.Drawing.Color SelectedColor2 = System.Drawing.Color.FromArgb(SelectedColor.A, SelectedColor.R, SelectedColor.G, SelectedColor.B);

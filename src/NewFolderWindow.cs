@@ -69,8 +69,9 @@ namespace Beldevex.Designer.MediaExplorer
 
 
                 // Splits the chosen path into location and name, e.g. C:\Art\Mine gives C:\Art and
-                // Mine. For a drive root the name is empty, so Save asks for one.
-                FoldersPath.Content = System.IO.Path.GetDirectoryName(dialog.SelectedPath);
+                // Mine. A drive root has no parent, so it stays the location and the name is
+                // empty, so Save asks for one.
+                FoldersPath.Content = System.IO.Path.GetDirectoryName(dialog.SelectedPath) ?? dialog.SelectedPath;
                 textBoxIconSetName.Text = System.IO.Path.GetFileName(dialog.SelectedPath);
 
             }

@@ -71,8 +71,9 @@ namespace Beldevex.Designer.MediaExplorer
             myUpDown.Minimum = MyMinimum;
             myUpDown.SmallChange = MySmalllStep;
             myUpDown.LargeChange = MyBigStep;
-            myUpDown.Value = MyValue;
-            // MyValue defaults to NaN, so an unbound control shows that NaN as its text.
+            // MyValue defaults to NaN, which the scroll bar rejects, so an unbound control leaves
+            // the scroll bar where it is and shows that NaN as its text.
+            if (!Double.IsNaN(MyValue)) myUpDown.Value = MyValue;
             MyTexyBox.Text = MyValue.ToString();
         }
         #endregion Methods

@@ -109,7 +109,8 @@ namespace Beldevex.Designer.MediaExplorer
             });
 
             // The range and step properties are plain CLR properties with no change notification.
-            // A change made after the binding has read them does not reach the scroll bar.
+            // Markup sets them after these bindings have read them, so Loaded reads them again; a
+            // change made after Loaded does not reach the scroll bar.
             _ = BindingOperations.SetBinding(myUpDown, RangeBase.MaximumProperty, new Binding("MyMaximum")
             {
                 Source = this,
@@ -143,6 +144,8 @@ namespace Beldevex.Designer.MediaExplorer
             // The header is copied only once, on Loaded. Setting MyHeader later does not update
             // the label.
             MyLabel.Content = MyHeader;
+            foreach (DependencyProperty range in new[] { RangeBase.MaximumProperty, RangeBase.MinimumProperty, RangeBase.SmallChangeProperty, RangeBase.LargeChangeProperty })
+                BindingOperations.GetBindingExpression(myUpDown, range).UpdateTarget();
             MyTexyBox.Text = MyValue.ToString();
         }
 

@@ -125,8 +125,8 @@ namespace Beldevex.Designer.MediaExplorer {
                 GetCursorPos(out point);
                 // Left and Top are in device-independent units, so the device-pixel cursor
                 // position is divided by the DPI scale, e.g. 300 px at 150% gives 200.
-                double x = point.X / presentationSource.CompositionTarget.TransformToDevice.M22;
-                double y = point.Y / presentationSource.CompositionTarget.TransformToDevice.M11;
+                double x = point.X / presentationSource.CompositionTarget.TransformToDevice.M11;
+                double y = point.Y / presentationSource.CompositionTarget.TransformToDevice.M22;
                 var x1 = (int)(x + 2);
                 // With Height 60 and cursor y 500, Top is 442, so the window starts 2 units right
                 // of the pointer and does not cover the sampled pixel.
@@ -134,6 +134,7 @@ namespace Beldevex.Designer.MediaExplorer {
                 this.Left = x1;
                 this.Top = y1;
 
+                bmp?.Dispose();
                 bmp = new Bitmap(1 , 1);
                 // Sampling uses the raw cursor position, the same screen pixel space GetCursorPos
                 // returns.

@@ -16,8 +16,8 @@ namespace Beldevex.Designer.MediaExplorer
             InitializeComponent();
             // Zero counts as unset and becomes 120.
             if (Main.Tolerance == 0) Main.Tolerance = 120;
-            Thresold.Value = 120;
-            percentage.Text = "120";
+            Thresold.Value = Main.Tolerance;
+            percentage.Text = Math.Round(Main.Tolerance, 0).ToString();
 
         }
         private void Thresold_MouseDown(object sender, MouseButtonEventArgs e)
