@@ -192,6 +192,8 @@ namespace Beldevex.Designer.MediaExplorer
                 {
                         size = System.Math.Round(value);                 
                     NotifyPropertyChanged("Size");
+                    NotifyPropertyChanged("Width");
+                    NotifyPropertyChanged("Height");
                     // Left and Top are announced as well, though this setter leaves their values
                     // unchanged.
                     NotifyPropertyChanged("Left");

@@ -112,7 +112,7 @@ namespace Beldevex.Designer.MediaExplorer
                 NotifyPropertyChanged("BorderOpacity");
                 NotifyPropertyChanged("BorderColor");
                 NotifyPropertyChanged("CornerRadius");
-                NotifyPropertyChanged("padding");              
+                NotifyPropertyChanged("Padding");              
             }
         }
         public bool IsAlightRight

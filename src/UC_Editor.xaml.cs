@@ -220,7 +220,7 @@ namespace Beldevex.Designer.MediaExplorer
             try
             {
                 TransformGroup FlipedGroup = new TransformGroup();
-                ScaleTransform FlipedTransform = new ScaleTransform();
+                ScaleTransform FlipedTransform = new ScaleTransform(Main.ModelViewModel.MyMainIconProperties.IsFlipedHorizontal ? -1 : 1, Main.ModelViewModel.MyMainIconProperties.IsFlipedVertical ? -1 : 1);
                 borderico1.RenderTransformOrigin = new Point(0.5, 0.5);
 
 
@@ -231,8 +231,8 @@ namespace Beldevex.Designer.MediaExplorer
                 // stays inside the 500x500 canvas.
                 if (Main.ModelViewModel.MyMainIconProperties.RotationDegree % 90 != 0)
                 {
-                    // Off-axis angles below full width leave the ScaleTransform at its default of
-                    // 1. In that case the flip flags do not change the scale.
+                    // Off-axis angles below full width keep the unscaled flip the ScaleTransform
+                    // starts with.
                     if (Main.ModelViewModel.MyMainIconProperties.Width == sliderMainIconSize.Maximum)
                     {
                         FlipedTransform.ScaleX = Main.ModelViewModel.MyMainIconProperties.IsFlipedHorizontal ? -0.7 : 0.7;
@@ -271,7 +271,7 @@ namespace Beldevex.Designer.MediaExplorer
             try
             {
                 TransformGroup FlipedGroup = new TransformGroup();
-                ScaleTransform FlipedTransform = new ScaleTransform();
+                ScaleTransform FlipedTransform = new ScaleTransform(Main.ModelViewModel.MyOverlayIconProperties.IsFlipedHorizontal ? -1 : 1, Main.ModelViewModel.MyOverlayIconProperties.IsFlipedVertical ? -1 : 1);
                 borderico2.RenderTransformOrigin = new Point(0.5, 0.5);
 
 
@@ -287,8 +287,8 @@ namespace Beldevex.Designer.MediaExplorer
                 }
                 else
                 {
-                    // On multiples of 90, the overlay's flips are applied only when its Width
-                    // equals the overlay slider maximum; otherwise the scale stays at 1.
+                    // On multiples of 90 the flips are set again at full overlay width; at any
+                    // other width the ScaleTransform keeps the same flip it starts with.
                     if (Main.ModelViewModel.MyOverlayIconProperties.Width == sliderOverlaySize.Maximum)
                     {
                         FlipedTransform.ScaleX = Main.ModelViewModel.MyOverlayIconProperties.IsFlipedHorizontal ? -1 : 1;
@@ -699,7 +699,7 @@ namespace Beldevex.Designer.MediaExplorer
                 {
                     if (a.Value.Contains("fill:"))
                     {
-                        string colorpart = a.Value.Replace("fill:", "");
+                        string colorpart = a.Value.Split(';').Where(part => part.Contains("fill:")).FirstOrDefault().Replace("fill:", "");
                         SolidColorBrush MyColor = new SolidColorBrush(ColorConverter(colorpart));
                         if (SelectiveColors.Contains(MyColor.ToString()))
                         {
@@ -832,9 +832,9 @@ namespace Beldevex.Designer.MediaExplorer
                             char splitter = ';';
 
                             // The style is split on ';' and rebuilt. Matching fill parts are
-                            // rewritten, and each fill part gets its ';' back. For example,
+                            // rewritten, and each part gets its ';' back. For example,
                             // "fill:#000;stroke:red" clicked on black becomes
-                            // "fill:#NEW;stroke:red".
+                            // "fill:#NEW;stroke:red;".
                             string[] parts = a.Value.Split(splitter);
                             string newname = "";
                             foreach (var p in parts)
@@ -856,7 +856,7 @@ namespace Beldevex.Designer.MediaExplorer
                                 }
                                 else
                                 {
-                                    newname += p;
+                                    newname += (p.Length > 0 ? p + ";" : p);
                                 }
                             }
 
@@ -983,7 +983,7 @@ namespace Beldevex.Designer.MediaExplorer
                             }
                             else
                             {
-                                newname += p;
+                                newname += (p.Length > 0 ? p + ";" : p);
                             }
                         }
 
@@ -1981,7 +1981,16 @@ namespace Beldevex.Designer.MediaExplorer
                 {
                     // "ml" asks the word service for words with similar meaning, capped at 20. The
                     // call blocks until the response arrives.
-                    string json = wc.DownloadString("https://api.datamuse.com/words?ml=" + Uri.EscapeDataString(textBoxTagName.Text) + "&max=20");
+                    string json;
+                    try
+                    {
+                        json = wc.DownloadString("https://api.datamuse.com/words?ml=" + Uri.EscapeDataString(textBoxTagName.Text) + "&max=20");
+                    }
+                    catch (WebException)
+                    {
+                        MessageBox.Show("Error searching tags!");
+                        return;
+                    }
                     List<words> results = JsonConvert.DeserializeObject<List<words>>(json);
 
                     listViewTags.ItemsSource = null;
@@ -2020,7 +2029,7 @@ namespace Beldevex.Designer.MediaExplorer
             {
                 JsonSerializer serializer = new JsonSerializer();
                 List<words> Mywords = (List<words>)listViewTags.ItemsSource;
-                Main.ModelViewModel.SelectedIcon.Synonyms = Mywords;
+                Main.ModelViewModel.SelectedIcon.Synonyms = new List<words>(Mywords);
 
                 // The same file name and folder that Print reads, so saved tags are found on the
                 // next open.
@@ -2029,15 +2038,11 @@ namespace Beldevex.Designer.MediaExplorer
                     serializer.Serialize(writer, Mywords);
 
                 }
-
+                MessageBox.Show("Tags saved to Icon folder");
             }
             catch
             {
                 MessageBox.Show("Error saving tags!");
-            }
-            finally
-            {
-                MessageBox.Show("Tags saved to Icon folder");
             }
         }
 
@@ -2055,7 +2060,7 @@ namespace Beldevex.Designer.MediaExplorer
                 listViewTags.ItemsSource = null;
                 // Restores the synonyms held in memory for the selected icon, which SaveTags_Click
                 // updates.
-                listViewTags.ItemsSource = Main.ModelViewModel.Icons.Where(icon => icon.Name == Main.SelectedIcon).FirstOrDefault().Synonyms;
+                listViewTags.ItemsSource = new List<words>(Main.ModelViewModel.Icons.Where(icon => icon.Name == Main.SelectedIcon).FirstOrDefault().Synonyms);
 
             }
 
@@ -2277,8 +2282,9 @@ namespace Beldevex.Designer.MediaExplorer
 
 
 
-            // The text properties are always read from the archive entry found above.
-            Main.ModelViewModel.MyTextProperties = Helpers.JsonDesSerialize<TextProperties>(MyFileProperties2) as TextProperties;
+            // Without text_properties.json the defaults set above stay in effect.
+            if (MyFileProperties2 != null)
+                Main.ModelViewModel.MyTextProperties = Helpers.JsonDesSerialize<TextProperties>(MyFileProperties2) as TextProperties;
 
         }
 

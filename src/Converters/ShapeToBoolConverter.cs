@@ -13,7 +13,7 @@ namespace Beldevex.Designer.MediaExplorer.Converters
         public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             if (value == null)
-                return parameter.ToString();
+                return false;
 
             if (value is ShapeType)
             {

@@ -13,7 +13,7 @@ namespace Beldevex.Designer.MediaExplorer.Converters
             // above 500 come back as 500.
             double convertedValue = System.Convert.ToDouble(value.ToString());
             if (convertedValue > 500)
-                return 500;
+                return 500d;
             else
                 return System.Convert.ToDouble(value.ToString());
         }
@@ -23,22 +23,21 @@ namespace Beldevex.Designer.MediaExplorer.Converters
             ComboBoxItem cbItem = value as ComboBoxItem;
             if (cbItem != null)
             {
-                // Only a picked item's content is checked against the cap; below it the item
-                // itself is returned, not the number.
+                // A picked item's content is read as the number and capped at 500.
                 double convertedValue = System.Convert.ToDouble(cbItem.Content.ToString());
                 if (convertedValue > 500)
-                    return 500;
+                    return 500d;
                 else
-                    return value;
+                    return convertedValue;
             }
             else
             {
-                // Typed text at or below 500 is passed back unchanged as the original object.
+                // Typed text is read as the number and capped the same way.
                 double convertedValue = System.Convert.ToDouble(value.ToString());
                 if(convertedValue > 500)
-                    return 500;
+                    return 500d;
                 else
-                    return value;
+                    return convertedValue;
 
             }
         }

@@ -492,6 +492,7 @@ namespace Beldevex.Designer.MediaExplorer.model
             // The temp directory itself is not included in the archive, so all entries sit at the
             // root of the zip.
             ZipFile.CreateFromDirectory(tempDirectory, Path.Combine(Main.ModelViewModel.SelectedPersonalFolder.Path, MyMainIconProperties.Name + Main.SaveExtension));
+            Directory.Delete(tempDirectory, true);
             Main.LoadIcons(true);
             // The view is taken from the Icons collection as it stands after the reload. It shows
             // only icons in the selected personal folder.
@@ -517,8 +518,7 @@ namespace Beldevex.Designer.MediaExplorer.model
             try
             {
                 Main.ModelViewModel.MyMainIconProperties = new IconProperties();
-                // Assigned to the field, so no change notification is raised for MyTextProperties.
-                Main.ModelViewModel.myTextProperties = new TextProperties { IsActive = false };
+                Main.ModelViewModel.MyTextProperties = new TextProperties { IsActive = false };
                 Main.ModelViewModel.MyOverlayIconProperties = new IconProperties
                 {
                     Size = 96,
@@ -538,7 +538,7 @@ namespace Beldevex.Designer.MediaExplorer.model
             }
             catch (Exception ex)
             {
-                return new Error(false, ex.Message); ;
+                return new Error(true, ex.Message); ;
             }
         }
     }
