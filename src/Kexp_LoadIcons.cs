@@ -25,13 +25,15 @@ namespace Beldevex.Designer.MediaExplorer
             }
 
 
-            WebClient wc = new WebClient();
-            await wc.DownloadFileTaskAsync(new Uri(BeldevexIconsLink), destinationzip);
-            wc.Dispose();
+            using (WebClient wc = new WebClient())
+            {
+                await wc.DownloadFileTaskAsync(new Uri(BeldevexIconsLink), destinationzip);
+                wc.Dispose();
+            }
 
 
             // Deletion and extraction run off the calling thread. The downloaded zip is deleted
-            // whether or not they succeed.
+            // whether or not they succeed, and a failure reaches the caller.
             await Task.Factory.StartNew(() =>
             {
                 try
@@ -59,6 +61,7 @@ namespace Beldevex.Designer.MediaExplorer
                     catch (Exception)
                     {
                         File.Delete(destinationzip);
+                        throw;
                     }
                 }
                 finally

@@ -212,6 +212,9 @@ namespace Beldevex.Designer.MediaExplorer
                 };
 
 
+                // The tray icon is removed once the balloon is clicked or closed.
+                notification.BalloonTipClicked += (s, e) => notification.Dispose();
+                notification.BalloonTipClosed += (s, e) => notification.Dispose();
                 // Display the notification to the user.
                 notification.ShowBalloonTip(timeout);
             }
@@ -265,6 +268,7 @@ namespace Beldevex.Designer.MediaExplorer
                 // file.
                 File.Delete(DestinationFile);
                 image.Save(DestinationFile, System.Drawing.Imaging.ImageFormat.Png);
+                image.Dispose();
             }
             catch { return false; }
             finally { };
@@ -291,9 +295,9 @@ namespace Beldevex.Designer.MediaExplorer
             {
                 foreach (XElement p in all_svg_paths)
                 {
-                    if (p.Attributes().Where(a => a.Name == "style").Count() > 0)
+                    if (p.Attributes().Where(a => a.Name == "style" && a.Value.Contains("fill:")).Count() > 0)
                     {
-                        mycolorstring = p.Attributes().Where(a => a.Name == "style").ToList().Where(c => c.Value.Contains("fill:")).FirstOrDefault().Value;
+                        mycolorstring = p.Attributes().Where(a => a.Name == "style").ToList().Where(c => c.Value.Contains("fill:")).FirstOrDefault().Value.Split(';').First(part => part.Contains("fill:"));
                         mycolorstring = mycolorstring.Replace("fill:", "").Replace(";", "");
                     }
                     else if (p.Attributes().Where(a => a.Name == "fill" && a.Value != "none").Count() > 0)
@@ -341,6 +345,10 @@ namespace Beldevex.Designer.MediaExplorer
                     }
                 }
             };
+            // Started from a pool thread, so its completion is not queued behind this thread's
+            // dispatcher; the colour is read once the worker is done.
+            System.Threading.Tasks.Task.Run(() => bgw.RunWorkerAsync()).Wait();
+            while (bgw.IsBusy) System.Threading.Thread.Sleep(1);
             return mycolor;
         }
 
@@ -424,7 +432,7 @@ namespace Beldevex.Designer.MediaExplorer
                     // Counts every file found, including ones AddIcon skipped as duplicates.
                     x.Count = icons.Count();
                 }
-                ModelViewModel.PersonalFolders.Where(a => a.to_delete).ToList().RemoveAll(a => a.to_delete);
+                foreach (Folder gone in ModelViewModel.PersonalFolders.Where(a => a.to_delete).ToList()) ModelViewModel.PersonalFolders.Remove(gone);
         // Runs after the scan, so the cache reflects the rebuilt list.
         SaveFile();
         // The views bound to the icon lists read them before the scan filled Icons.

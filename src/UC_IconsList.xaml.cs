@@ -46,9 +46,10 @@ namespace Beldevex.Designer.MediaExplorer
                     {
                         if (Path.GetExtension(iconPath2) == ".svg")
                         {
-                            iconPath2 = data.FolderPath + "\\" + Path.GetFileNameWithoutExtension(iconPath);
+                            iconPath2 = Path.Combine(Path.GetTempPath(), Path.GetFileNameWithoutExtension(iconPath));
                             // The size goes into the file name, e.g. "star" at 64 becomes
-                            // "star_64.png" in the icon's folder.
+                            // "star_64.png" in the temp folder, so no PNG of the icon's folder is
+                            // overwritten or deleted.
                             iconPath2 = iconPath2 + string.Format("_{0}.png", dim);
                             Main.SvgToPng(iconPath, iconPath2, dim, dim);
                         }
@@ -66,8 +67,9 @@ namespace Beldevex.Designer.MediaExplorer
                         if (iconPath2 != iconPath)
                             File.Delete(iconPath2);
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
 
                 }

@@ -91,7 +91,7 @@ namespace Beldevex.Designer.MediaExplorer
             screenCapture.Render(dv);
             var pngFrame = BitmapFrame.Create(screenCapture);
             pngEncoder.Frames.Add(pngFrame);
-            using (var fs = File.OpenWrite(fileName))
+            using (var fs = File.Create(fileName))
             {
                 pngEncoder.Save(fs);
                 fs.Dispose();
@@ -107,6 +107,8 @@ namespace Beldevex.Designer.MediaExplorer
                 ResizeImage(fileName, filemp, size, size);
                 File.Replace(fileName, filemp, fileName.Replace(Path.GetExtension(fileName), ".bck"));
                 File.Move(fileName.Replace(Path.GetExtension(fileName), ".bck"), fileName);
+                // File.Replace left the full-size image in the temp file.
+                File.Delete(filemp);
             }
 
 

@@ -40,8 +40,8 @@ namespace Beldevex.Designer.MediaExplorer
                 new RenderTargetBitmap(
                     (int)myCanvas.Width,
                     (int)myCanvas.Height,
-                    120d,
-                    120d,
+                    96d,
+                    96d,
                     System.Windows.Media.PixelFormats.Pbgra32);
 
             // The canvas is painted through a VisualBrush into a new DrawingVisual at its own

@@ -61,6 +61,8 @@ namespace Beldevex.Designer.MediaExplorer.Tests
                 Assert.False(DirectoryExtensions.CopyAllFiles(Path.GetDirectoryName(file), Path.Combine(temp.Path, "to")));
                 Assert.Contains("File already exists.", DirectoryExtensions.LastError.Last);
                 Assert.Equal("old", File.ReadAllText(Path.Combine(temp.Path, "to", "a.svg")));
+                Assert.False(DirectoryExtensions.CopyAllContentOfDirectory(Path.GetDirectoryName(file), Path.Combine(temp.Path, "to")));
+                Assert.Contains("File already exists.", DirectoryExtensions.LastError.Last);
 
                 Assert.False(DirectoryExtensions.Copy(missing, temp.Path));
                 Assert.Equal("Source folder doesn't exists.", DirectoryExtensions.LastError.Last);

@@ -228,7 +228,8 @@ namespace Beldevex.Designer.MediaExplorer.Utils
             {
                 var files = Directory.GetFiles(sourcePath, searchPattern);
                 if (files.Length > 0)
-                    CopyAllFiles(sourcePath, targetPath, searchPattern, overwrite);
+                    if (!CopyAllFiles(sourcePath, targetPath, searchPattern, overwrite))
+                        return false;
 
                 var directories = Directory.EnumerateDirectories(sourcePath);
                 foreach (var item in directories)

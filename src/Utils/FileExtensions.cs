@@ -91,10 +91,10 @@ namespace Beldevex.Designer.MediaExplorer.Utils
             LastError = new Error();
             try
             {
-                // File.Move fails when the target exists, so the target is removed first.
-                // DeleteIfExists replaces LastError, so on failure LastError holds the delete
-                // error.
-                if (!DeleteIfExists(destiny)) return false;
+                // File.Move fails when the target exists, so the target is removed first, unless it
+                // is the source itself. DeleteIfExists replaces LastError, so on failure LastError
+                // holds the delete error.
+                if (!string.Equals(Path.GetFullPath(source), Path.GetFullPath(destiny), StringComparison.OrdinalIgnoreCase) && !DeleteIfExists(destiny)) return false;
                 File.Move(source, destiny);
             }
             catch (Exception ex)
@@ -127,7 +127,7 @@ namespace Beldevex.Designer.MediaExplorer.Utils
             try
             {
                 // Encoding.Default is the system ANSI code page on .NET Framework, not UTF-8.
-                WriteAllText(path, contents, System.Text.Encoding.Default);
+                if (!WriteAllText(path, contents, System.Text.Encoding.Default)) return false;
             }
             catch (Exception ex)
             {
@@ -178,7 +178,8 @@ namespace Beldevex.Designer.MediaExplorer.Utils
         {
             // A missing file gets the generic system logo icon instead of an exception.
             if (!System.IO.File.Exists(file)) return ToImageSource(System.Drawing.SystemIcons.WinLogo);
-            return ToImageSource(System.Drawing.Icon.ExtractAssociatedIcon(file));
+            using (System.Drawing.Icon icon = System.Drawing.Icon.ExtractAssociatedIcon(file))
+                return ToImageSource(icon);
         }
 
         public static System.Windows.Media.Imaging.BitmapSource GetThumbnail(string file)

@@ -24,8 +24,8 @@ where T : DependencyObject
 
                 if (childType == null)
                 {
-                    // Only elements that are not T are searched deeper. A T whose name does not
-                    // match is skipped together with its descendants.
+                    // Elements that are not T are searched deeper, and so is a T whose name does
+                    // not match.
                     foundChild = FindChild<T>(child, childName);
                     if (foundChild != null) break;
                 }
@@ -36,6 +36,8 @@ where T : DependencyObject
                         foundChild = (T)child;
                         break;
                     }
+                    foundChild = FindChild<T>(child, childName);
+                    if (foundChild != null) break;
                 }
                 else
                 {
