@@ -28,7 +28,6 @@ namespace Beldevex.Designer.MediaExplorer
             using (WebClient wc = new WebClient())
             {
                 await wc.DownloadFileTaskAsync(new Uri(BeldevexIconsLink), destinationzip);
-                wc.Dispose();
             }
 
 
